@@ -1,0 +1,15 @@
+using learnmgmt.Common;
+using learnmgmt.Services;
+using Newtonsoft.Json;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace learnmgmt.Views {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RaiseIssue : ContentPage {
+        public RaiseIssue() {
+            // Builds the page from the XAML; outerstack stays null until this runs.
+            InitializeComponent();
+        }
+    }
+}
