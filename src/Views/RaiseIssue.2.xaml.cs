@@ -1,11 +1,9 @@
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Acr.UserDialogs;
-using learnmgmt.Helpers;
 using learnmgmt.Models;
 using learnmgmt.Services;
 using learnmgmt.ViewModels;
-using learnmgmt.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -15,7 +13,6 @@ using FFImageLoading.Transformations;
 
 namespace learnmgmt.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RaiseIssue : ContentPage
     {
         private const string SenderName = "Jordan Hale";

@@ -1,4 +1,3 @@
-using learnmgmt.Common;
 using learnmgmt.Services;
 using Newtonsoft.Json;
 using Xamarin.Forms;
