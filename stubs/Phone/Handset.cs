@@ -230,7 +230,7 @@ namespace Phone
 
         public IIsolatedStorageFile GetUserStoreForApplication()
         {
-            throw new NotSupportedException("The phone stand-in has no isolated storage.");
+            return new AppStorage(Path.Combine(Path.GetTempPath(), "learnmgmt-phone"));
         }
 
         // The browser: the URI a person would see opened.
@@ -260,6 +260,30 @@ namespace Phone
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
         {
             return new SizeRequest(Size.Zero);
+        }
+
+        // The app's own storage, where Xamarin.Forms caches downloaded images.
+        class AppStorage : IIsolatedStorageFile
+        {
+            readonly string root;
+
+            public AppStorage(string root)
+            {
+                this.root = Directory.CreateDirectory(root).FullName;
+            }
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Path.Combine(root, path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Path.Combine(root, path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Path.Combine(root, path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult((DateTimeOffset)File.GetLastWriteTimeUtc(Path.Combine(root, path)));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Path.Combine(root, path), mode, access, share));
         }
 
         class StillTicker : Ticker

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Microsoft.AspNetCore.Builder;
 using Phone;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
@@ -12,19 +13,33 @@ using Xunit;
 namespace learnmgmt.Tests
 {
     /// <summary>
-    /// Each test runs the app on the phone stand-in, with this network and no saved login.
+    /// Each test runs the app on the phone stand-in, with this network, no saved login and, when it
+    /// asks for one, its own server stand-in on a free loopback port.
     /// </summary>
-    public abstract class OnPhone
+    public abstract class OnPhone : IDisposable
     {
         protected readonly Network Network = new Network();
         protected readonly Handset Phone;
+        readonly WebApplication server;
 
         protected OnPhone(bool withServer = true)
         {
             CrossConnectivity.Current = Network;
             foreach (var key in new[] { "Id", "UserName", "Password" })
                 CrossSettings.Current.AddOrUpdateValue(key, null);
-            Phone = Handset.Start("http://127.0.0.1:9");
+            string url = "http://127.0.0.1:9";
+            if (withServer)
+            {
+                server = CampusVideo.Server.Build(new[] { "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning" });
+                server.StartAsync().Wait();
+                url = server.Urls.First();
+            }
+            Phone = Handset.Start(url);
+        }
+
+        public void Dispose()
+        {
+            server?.StopAsync().Wait();
         }
 
         protected App Launch()
