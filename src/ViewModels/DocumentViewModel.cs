@@ -11,13 +11,13 @@ using Xamarin.Forms.Extended;
 
 namespace learnmgmt.ViewModels
 {
-    public class DocumentViewModel
+    public class DocumentViewModel : INotifyPropertyChanged
     {
         const int PageSize = 10;
         public string TotalItems;
         public string User = "";
         private bool _isBusy;
-        public bool IsBusy { get { return _isBusy; } set { if (_isBusy == value) return; _isBusy = value; OnPropertyChanged("_isBusy"); } }
+        public bool IsBusy { get { return _isBusy; } set { if (_isBusy == value) return; _isBusy = value; OnPropertyChanged("IsBusy"); } }
         public InfiniteScrollCollection<Document> Items { get; }
       
         public DocumentViewModel(List<Document> documents , string UserId)

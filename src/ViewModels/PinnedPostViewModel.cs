@@ -11,13 +11,13 @@ using Xamarin.Forms.Extended;
 
 namespace learnmgmt.ViewModels
 {
-    class PinnedPostViewModel
+    class PinnedPostViewModel : INotifyPropertyChanged
     {
         const int PageSize = 10;
         public string TotalItems;
         public string User = "";
         private bool _isBusy;
-        public bool IsBusy { get { return _isBusy; } set { if (_isBusy == value) return; _isBusy = value; OnPropertyChanged("_isBusy"); } }
+        public bool IsBusy { get { return _isBusy; } set { if (_isBusy == value) return; _isBusy = value; OnPropertyChanged("IsBusy"); } }
         public InfiniteScrollCollection<Video> Items { get; }
         public PinnedPostViewModel(List<Video> videos,string UserId)
         {

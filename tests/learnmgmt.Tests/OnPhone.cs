@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using Microsoft.AspNetCore.Builder;
 using Phone;
 using Plugin.Connectivity;
@@ -54,10 +56,64 @@ namespace learnmgmt.Tests
             return Assert.IsAssignableFrom<T>(Phone.ShownPage);
         }
 
-        protected void Click(Page page, string name)
+        protected string Server => Models.Global.ClassUrl;
+
+        /// <summary>Starts the app and logs in as a person would, which leaves it on Home.</summary>
+        protected AppShell LogIn(string username = "asha", string password = "maple-42")
         {
-            page.FindByName<Button>(name).SendClicked();
+            var app = Launch();
+            LoginTests.LogIn(Phone, username, password);
+            return Assert.IsType<AppShell>(app.MainPage);
+        }
+
+        /// <summary>A call of the app's own, as another screen would make it.</summary>
+        protected void Call(string query)
+        {
+            new HttpClient().GetStringAsync(Server + "/" + query).Wait();
+        }
+
+        protected void Tab(Shell shell, string title)
+        {
+            shell.CurrentItem.CurrentItem = shell.CurrentItem.Items.Single(t => t.Title == title);
             Phone.RunUntilIdle();
+        }
+
+        protected void Click(Button button)
+        {
+            button.SendClicked();
+            Phone.RunUntilIdle();
+        }
+
+        protected static List<T> Rows<T>(ListView list)
+        {
+            return list.ItemsSource.Cast<T>().ToList();
+        }
+
+        protected static Cell Row(ListView list, int index)
+        {
+            return ((ITemplatedItemsView<Cell>)list).TemplatedItems[index];
+        }
+
+        protected void Tap(ListView list, int index)
+        {
+            list.NotifyRowTapped(index, Row(list, index));
+            Phone.RunUntilIdle();
+        }
+
+        /// <summary>Scrolls to the last row; returns whether the list's footer showed while it loaded.</summary>
+        protected bool ScrollToEnd(ListView list)
+        {
+            list.SendCellAppearing(Row(list, list.ItemsSource.Cast<object>().Count() - 1));
+            var loading = ((View)list.Footer).IsVisible;
+            Phone.RunUntilIdle();
+            return loading;
+        }
+
+        /// <summary>Clicks the Attachment button of a row and returns the URI it opened.</summary>
+        protected string OpenAttachment(ListView list, int index)
+        {
+            Click(((ViewCell)Row(list, index)).View.Descendants().OfType<Button>().Single(b => b.Text == "Attachment"));
+            return Phone.Opened.Single();
         }
     }
 
