@@ -106,11 +106,11 @@ namespace learnmgmt.Models
             {
                 return "";
             }
-            // Takes the text after the first '='. "watch?v=abc&t=5" gives "abc&t=5", so any later
-            // parameter stays attached.
-            if (YoutubeUrl.IndexOf("=") > 0)
+            // Takes the text after the first '=' up to the next '&': "watch?v=abc&t=5" gives "abc".
+            // A "/v/" URL is left to its own branch, whose query may hold a '=' too.
+            if (YoutubeUrl.IndexOf("=") > 0 && YoutubeUrl.IndexOf("/v/") < 0)
             {
-                VideoID = YoutubeUrl.Split('=')[1];
+                VideoID = YoutubeUrl.Split('=')[1].Split('&')[0];
             }
             else if (YoutubeUrl.IndexOf("/v/") > 0)
             {
@@ -120,7 +120,7 @@ namespace learnmgmt.Models
                 var endIndex = uri.IndexOf("?");
                 VideoID = uri.Substring(0, endIndex == -1 ? uri.Length : endIndex);
             }
-            else if (YoutubeUrl.IndexOf('/') < 6)
+            else if (YoutubeUrl.IndexOf('/') <= 6)
             {
                 VideoID = YoutubeUrl.Split('/')[3];
             }
@@ -129,8 +129,6 @@ namespace learnmgmt.Models
                 VideoID = YoutubeUrl.Split('/')[1];
             }
             SetYoutubeVideioID(VideoID);
-            // If no branch matched, VideoID is empty and the URL is still built, with an empty id
-            // segment.
             return @"http://img.youtube.com/vi/" + VideoID + @"/mqdefault.jpg";
         }
 
