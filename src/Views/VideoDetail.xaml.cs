@@ -145,7 +145,8 @@ namespace learnmgmt.Views
 
                 var itemsdata = new List<Video>();
                 doc.LoadXml(videosdata);
-                var count = JsonConvert.DeserializeObject<List<Video>>(doc.DocumentElement.InnerText).Count;
+                itemsdata = JsonConvert.DeserializeObject<List<Video>>(doc.DocumentElement.InnerText);
+                lstRelated.ItemsSource = itemsdata;
             }
             catch (Exception ex)
             {

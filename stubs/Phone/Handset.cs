@@ -107,10 +107,9 @@ namespace Phone
                     var section = shell.CurrentItem?.CurrentItem;
                     if (section == null)
                         return shell;
-                    var stack = section.Navigation.NavigationStack;
-                    if (stack.Count > 1)
-                        return stack[stack.Count - 1];
-                    return ((IShellContentController)section.CurrentItem).GetOrCreateContent();
+                    // The root of a section's stack stands as null for its content page.
+                    return section.Navigation.NavigationStack.LastOrDefault()
+                        ?? ((IShellContentController)section.CurrentItem).GetOrCreateContent();
                 default:
                     return page;
             }

@@ -67,9 +67,9 @@ namespace learnmgmt.Tests
         }
 
         /// <summary>A call of the app's own, as another screen would make it.</summary>
-        protected void Call(string query)
+        protected string Call(string query)
         {
-            new HttpClient().GetStringAsync(Server + "/" + query).Wait();
+            return new HttpClient().GetStringAsync(Server + "/" + query).Result;
         }
 
         protected void Tab(Shell shell, string title)

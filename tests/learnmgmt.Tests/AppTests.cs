@@ -1,0 +1,106 @@
+using System.Linq;
+using learnmgmt.Models;
+using learnmgmt.Services;
+using learnmgmt.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace learnmgmt.Tests
+{
+    public class ProfileTests : OnPhone
+    {
+        [Fact]
+        public void ShowsTheStudentAndLogsOut()
+        {
+            var shell = LogIn();
+            Tab(shell, "Profile");
+            var profile = Shown<Profile>();
+
+            Assert.Equal("Asha Verma", profile.FindByName<Label>("lblName").Text);
+            Assert.Equal("Class X(B)", profile.FindByName<Label>("lblCourse").Text);
+            Assert.Equal("2026-27", profile.FindByName<Label>("lblSession").Text);
+            Assert.Equal(Server.Replace("classes.asmx", "StudentInfo/StudentImages/101.jpg"),
+                ((UriImageSource)profile.FindByName<FFImageLoading.Forms.CachedImage>("imgStudent").Source).Uri.ToString());
+
+            Click(profile.Descendants().OfType<Button>().Single(b => b.Text == "Logout"));
+
+            Shown<Login>();
+            Assert.Equal("", Settings.UserName);
+            Assert.Equal("", Settings.Password);
+            Assert.Equal("", Settings.Id);
+        }
+    }
+
+    public class ConnectivityTests : OnPhone
+    {
+        [Fact]
+        public void OfflineInTheShellShowsNoConnectionUntilOnline()
+        {
+            LogIn();
+
+            Network.Switch(false);
+            Phone.RunUntilIdle();
+            Shown<NoConnection>();
+            Assert.Contains("No Internet Connection", Phone.Screen());
+
+            Network.Switch(true);
+            Phone.RunUntilIdle();
+            Shown<LandingPage>();
+        }
+
+        [Fact]
+        public void OfflineOnLoginShowsNoConnectionWhichBackKeeps()
+        {
+            var app = Launch();
+
+            Network.Switch(false);
+            Phone.RunUntilIdle();
+            Shown<NoConnection>();
+
+            Assert.True(app.MainPage.SendBackButtonPressed());
+            Phone.RunUntilIdle();
+            Shown<NoConnection>();
+            Assert.False(Phone.Closed);
+        }
+    }
+
+    public class RaiseIssueTests : OnPhone
+    {
+        [Fact]
+        public void ItsTabShowsTheConversationAndMessageBar()
+        {
+            var shell = LogIn();
+
+            Tab(shell, "Raise Issue");
+
+            var page = Shown<RaiseIssue>();
+            var screen = Phone.Screen();
+            Assert.Contains("Raise an Issue", screen);
+            Assert.Contains("TODAY", screen);
+            Assert.Contains("Jordan Hale", screen);
+            Assert.Contains("Attention ! Parents please notice", screen);
+            Assert.Equal("Message", page.Descendants().OfType<RoundedEntry>().Single().Placeholder);
+            Assert.All(page.Descendants().OfType<FFImageLoading.Forms.CachedImage>(), i => Assert.IsType<StreamImageSource>(i.Source));
+        }
+    }
+
+    public class MockDataStoreTests
+    {
+        [Fact]
+        public void AddsUpdatesDeletesAndGetsItems()
+        {
+            var store = new MockDataStore();
+            var item = new Item { Id = "x", Text = "New", Description = "d" };
+
+            Assert.True(store.AddItemAsync(item).Result);
+            Assert.Same(item, store.GetItemAsync("x").Result);
+            var changed = new Item { Id = "x", Text = "Changed" };
+            Assert.True(store.UpdateItemAsync(changed).Result);
+            Assert.Same(changed, store.GetItemAsync("x").Result);
+            Assert.Equal(7, store.GetItemsAsync().Result.Count());
+            Assert.True(store.DeleteItemAsync("x").Result);
+            Assert.Null(store.GetItemAsync("x").Result);
+            Assert.Equal(6, store.GetItemsAsync().Result.Count());
+        }
+    }
+}
