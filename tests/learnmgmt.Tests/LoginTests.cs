@@ -44,6 +44,17 @@ namespace learnmgmt.Tests
         }
 
         [Fact]
+        public void AnUnreachableServerIsToastedAndLoginStays()
+        {
+            Launch();
+
+            LoginTests.LogIn(Phone, "asha", "maple-42");
+
+            Assert.StartsWith("Error while Processing the Request :", Phone.Toasts.Single());
+            Shown<Login>();
+        }
+
+        [Fact]
         public void BackOnLoginClosesTheApp()
         {
             var app = Launch();
