@@ -3,7 +3,6 @@
 // phone stand-in does not have.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using Xamarin.Forms;
 using TypeConverter = Xamarin.Forms.TypeConverter;

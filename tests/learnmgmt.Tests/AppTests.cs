@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using learnmgmt.Models;
 using learnmgmt.Services;
 using learnmgmt.Views;
@@ -87,20 +88,20 @@ namespace learnmgmt.Tests
     public class MockDataStoreTests
     {
         [Fact]
-        public void AddsUpdatesDeletesAndGetsItems()
+        public async Task AddsUpdatesDeletesAndGetsItems()
         {
             var store = new MockDataStore();
             var item = new Item { Id = "x", Text = "New", Description = "d" };
 
-            Assert.True(store.AddItemAsync(item).Result);
-            Assert.Same(item, store.GetItemAsync("x").Result);
+            Assert.True(await store.AddItemAsync(item));
+            Assert.Same(item, await store.GetItemAsync("x"));
             var changed = new Item { Id = "x", Text = "Changed" };
-            Assert.True(store.UpdateItemAsync(changed).Result);
-            Assert.Same(changed, store.GetItemAsync("x").Result);
-            Assert.Equal(7, store.GetItemsAsync().Result.Count());
-            Assert.True(store.DeleteItemAsync("x").Result);
-            Assert.Null(store.GetItemAsync("x").Result);
-            Assert.Equal(6, store.GetItemsAsync().Result.Count());
+            Assert.True(await store.UpdateItemAsync(changed));
+            Assert.Same(changed, await store.GetItemAsync("x"));
+            Assert.Equal(7, (await store.GetItemsAsync()).Count());
+            Assert.True(await store.DeleteItemAsync("x"));
+            Assert.Null(await store.GetItemAsync("x"));
+            Assert.Equal(6, (await store.GetItemsAsync()).Count());
         }
     }
 }
