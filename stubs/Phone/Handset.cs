@@ -38,8 +38,8 @@ namespace Phone
         }
 
         /// <summary>
-        /// Makes the calling thread the phone's main thread, with a fresh loop and screen, and points
-        /// the app's service URLs at the given server, when one is given.
+        /// Gives the phone a fresh loop and screen, and points the app's service URLs at the given
+        /// server, when one is given. The thread that runs the loop is the main thread.
         /// </summary>
         public static Handset Start(string server = null)
         {

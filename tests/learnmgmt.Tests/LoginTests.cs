@@ -33,11 +33,9 @@ namespace learnmgmt.Tests
             var login = Shown<Login>();
             var button = LoginButton(login);
 
-            button.SendClicked();
-            Phone.RunUntilIdle();
+            Click(button);
             login.FindByName<Entry>("txtUserName").Text = "asha";
-            button.SendClicked();
-            Phone.RunUntilIdle();
+            Click(button);
 
             Assert.Equal(new[] { "Enter Username", "Enter Password" }, Phone.Toasts);
             Assert.Same(login, Phone.ShownPage);
