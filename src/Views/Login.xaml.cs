@@ -5,6 +5,7 @@ using Acr.UserDialogs;
 using learnmgmt.Models;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
+using Plugin.Connectivity.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -31,20 +32,21 @@ namespace learnmgmt.Views
         }
         public async void CheckInternetContinue()
         {
-            CrossConnectivity.Current.ConnectivityChanged += async (sender, args) =>
+            CrossConnectivity.Current.ConnectivityChanged += Connectivity_Changed;
+        }
+        async void Connectivity_Changed(object sender, ConnectivityChangedEventArgs args)
+        {
+            using (var dialog = UserDialogs.Instance.Loading("Loading..."))
             {
-                using (var dialog = UserDialogs.Instance.Loading("Loading..."))
+                if (CrossConnectivity.Current.IsConnected)
                 {
-                    if (CrossConnectivity.Current.IsConnected)
-                    {
-                        await Navigation.PopAsync(false);
-                    }
-                    else
-                    {
-                        await Navigation.PushAsync(new NoConnection(), false);
-                    }
+                    await Navigation.PopAsync(false);
                 }
-            };
+                else
+                {
+                    await Navigation.PushAsync(new NoConnection(), false);
+                }
+            }
         }
         private async System.Threading.Tasks.Task CheckAutoLogin()
         {
@@ -66,6 +68,7 @@ namespace learnmgmt.Views
                         if (lstSites.Count > 0)
                         {
                             Application.Current.Properties["Id"] = lstSites[0].id;
+                            CrossConnectivity.Current.ConnectivityChanged -= Connectivity_Changed;
                             Application.Current.MainPage = new AppShell("");
                         }
                     }
@@ -152,6 +155,7 @@ namespace learnmgmt.Views
                             Models.Settings.UserName = txtUserName.Text;
                             Models.Settings.Password = txtPassword.Text;
                             await DependencyService.Get<ICloseApplication>().SaveToken(Models.Settings.Id);
+                            CrossConnectivity.Current.ConnectivityChanged -= Connectivity_Changed;
                             Application.Current.MainPage = new AppShell("");
                         }
                         else

@@ -118,7 +118,7 @@ namespace learnmgmt.Views
                     await Navigation.PushAsync(new Login());
                     foreach (var p in Navigation.NavigationStack.ToList())
                     {
-                        if (p != new NavigationPage(new Login()))
+                        if (p != null && !(p is Login))
                             Navigation.RemovePage(p);
                     }
                 }

@@ -50,6 +50,28 @@ namespace learnmgmt.Tests
         }
 
         [Fact]
+        public void AfterLogoutAndLoginAgainTheNetworkReturnsToEachScreen()
+        {
+            var shell = LogIn("ravi", "cedar-17");
+            Tab(shell, "Profile");
+            Click(Shown<Profile>().Descendants().OfType<Button>().Single(b => b.Text == "Logout"));
+
+            Network.Switch(false);
+            Phone.RunUntilIdle();
+            Shown<NoConnection>();
+            Network.Switch(true);
+            Phone.RunUntilIdle();
+            LoginTests.LogIn(Phone, "ravi", "cedar-17");
+
+            Network.Switch(false);
+            Phone.RunUntilIdle();
+            Shown<NoConnection>();
+            Network.Switch(true);
+            Phone.RunUntilIdle();
+            Shown<LandingPage>();
+        }
+
+        [Fact]
         public void OfflineOnLoginShowsNoConnectionWhichBackKeeps()
         {
             var app = Launch();
