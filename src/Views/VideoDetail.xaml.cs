@@ -66,6 +66,7 @@ namespace learnmgmt.Views
                     var regx = new Regex(@"\b(?:https?://|www\.)\S+\b", RegexOptions.IgnoreCase | RegexOptions.Compiled);
                     var match = regx.Matches(items[0].Description);
                     var remainstring = items[0].Description;
+                    stkLinks.Children.Clear();
                     for (int i = 0; i <= match.Count; i++)
                     {
                         List<string> strReq = new List<string>();

@@ -84,8 +84,11 @@ namespace CampusVideo
                 return Videos(All("videos").Where(v => Text(v, "id") == Q("id")), attachments, true);
             if (method == "GetRelatedVideos")
             {
+                // The videos of the student's class that share the video's subject, other than itself.
                 var video = All("videos").FirstOrDefault(v => Text(v, "id") == Q("id"));
-                return Videos(All("videos").Where(v => video != null && v != video && Text(v, "subject_id") == Text(video, "subject_id")), attachments);
+                var pupil = All("students").FirstOrDefault(s => Text(s, "id") == Q("studentid"));
+                return Videos(All("videos").Where(v => video != null && pupil != null && v != video && Text(v, "subject_id") == Text(video, "subject_id")
+                    && Text(v, "class_id") == Text(pupil, "class_id")), attachments);
             }
 
             var student = All("students").FirstOrDefault(s => Text(s, "id") == Q("id"));

@@ -41,6 +41,8 @@ namespace learnmgmt.Tests
 
         public void Dispose()
         {
+            foreach (var key in new[] { "Id", "UserName", "Password" })
+                CrossSettings.Current.AddOrUpdateValue(key, null);
             server?.StopAsync().Wait();
         }
 

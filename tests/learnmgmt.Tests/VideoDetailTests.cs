@@ -45,12 +45,19 @@ namespace learnmgmt.Tests
             var page = Open(0);
             var related = page.FindByName<ListView>("lstRelated");
 
-            Assert.Equal(new[] { "2", "3", "4", "14" }, Rows<Video>(related).Select(v => v.id));
+            var links = page.FindByName<StackLayout>("stkLinks");
+            var texts = links.Children.Select(v => v is Label l ? l.Text : ((Button)v).Text).ToList();
+
+            Assert.Equal(new[] { "2", "3", "4" }, Rows<Video>(related).Select(v => v.id));
             Assert.Equal("Mathematics", ((TextCell)Row(related, 0)).Detail);
             Tap(related, 0);
 
             Assert.Equal("Quadratic equations", Shown<VideoDetail>().FindByName<Label>("lblTitle").Text);
             Assert.NotSame(page, Phone.ShownPage);
+            Application.Current.MainPage.SendBackButtonPressed();
+            Phone.RunUntilIdle();
+            Assert.Same(page, Phone.ShownPage);
+            Assert.Equal(texts, links.Children.Select(v => v is Label l ? l.Text : ((Button)v).Text));
         }
 
         [Fact]
