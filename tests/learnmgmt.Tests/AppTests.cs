@@ -39,13 +39,11 @@ namespace learnmgmt.Tests
         {
             LogIn();
 
-            Network.Switch(false);
-            Phone.RunUntilIdle();
+            SwitchNetwork(false);
             Shown<NoConnection>();
             Assert.Contains("No Internet Connection", Phone.Screen());
 
-            Network.Switch(true);
-            Phone.RunUntilIdle();
+            SwitchNetwork(true);
             Shown<LandingPage>();
         }
 
@@ -56,18 +54,14 @@ namespace learnmgmt.Tests
             Tab(shell, "Profile");
             Click(Shown<Profile>().Descendants().OfType<Button>().Single(b => b.Text == "Logout"));
 
-            Network.Switch(false);
-            Phone.RunUntilIdle();
+            SwitchNetwork(false);
             Shown<NoConnection>();
-            Network.Switch(true);
-            Phone.RunUntilIdle();
+            SwitchNetwork(true);
             LoginTests.LogIn(Phone, "ravi", "cedar-17");
 
-            Network.Switch(false);
-            Phone.RunUntilIdle();
+            SwitchNetwork(false);
             Shown<NoConnection>();
-            Network.Switch(true);
-            Phone.RunUntilIdle();
+            SwitchNetwork(true);
             Shown<LandingPage>();
         }
 
@@ -76,8 +70,7 @@ namespace learnmgmt.Tests
         {
             var app = Launch();
 
-            Network.Switch(false);
-            Phone.RunUntilIdle();
+            SwitchNetwork(false);
             Shown<NoConnection>();
 
             Assert.True(app.MainPage.SendBackButtonPressed());

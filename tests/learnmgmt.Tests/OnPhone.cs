@@ -27,8 +27,7 @@ namespace learnmgmt.Tests
         protected OnPhone(bool withServer = true)
         {
             CrossConnectivity.Current = Network;
-            foreach (var key in new[] { "Id", "UserName", "Password" })
-                CrossSettings.Current.AddOrUpdateValue(key, null);
+            ForgetLogin();
             string url = "http://127.0.0.1:9";
             if (withServer)
             {
@@ -41,9 +40,21 @@ namespace learnmgmt.Tests
 
         public void Dispose()
         {
+            ForgetLogin();
+            server?.StopAsync().Wait();
+        }
+
+        static void ForgetLogin()
+        {
             foreach (var key in new[] { "Id", "UserName", "Password" })
                 CrossSettings.Current.AddOrUpdateValue(key, null);
-            server?.StopAsync().Wait();
+        }
+
+        /// <summary>Drops or restores the network, as the phone would, and runs the app until idle.</summary>
+        protected void SwitchNetwork(bool connected)
+        {
+            Network.Switch(connected);
+            Phone.RunUntilIdle();
         }
 
         protected App Launch()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using learnmgmt.Models;
 using learnmgmt.Views;
@@ -46,7 +47,8 @@ namespace learnmgmt.Tests
             var related = page.FindByName<ListView>("lstRelated");
 
             var links = page.FindByName<StackLayout>("stkLinks");
-            var texts = links.Children.Select(v => v is Label l ? l.Text : ((Button)v).Text).ToList();
+            List<string> Texts() => links.Children.Select(v => v is Label l ? l.Text : ((Button)v).Text).ToList();
+            var texts = Texts();
 
             Assert.Equal(new[] { "2", "3", "4" }, Rows<Video>(related).Select(v => v.id));
             Assert.Equal("Mathematics", ((TextCell)Row(related, 0)).Detail);
@@ -57,7 +59,7 @@ namespace learnmgmt.Tests
             Application.Current.MainPage.SendBackButtonPressed();
             Phone.RunUntilIdle();
             Assert.Same(page, Phone.ShownPage);
-            Assert.Equal(texts, links.Children.Select(v => v is Label l ? l.Text : ((Button)v).Text));
+            Assert.Equal(texts, Texts());
         }
 
         [Fact]
