@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using Acr.UserDialogs;
 using learnmgmt.Models;
@@ -40,7 +41,10 @@ namespace learnmgmt.Views
             {
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    await Navigation.PopAsync(false);
+                    if (Navigation.ModalStack.LastOrDefault() is NoConnection)
+                        await Navigation.PopModalAsync(false);
+                    else if (Navigation.NavigationStack.LastOrDefault() is NoConnection)
+                        await Navigation.PopAsync(false);
                 }
                 else
                 {

@@ -53,6 +53,8 @@ namespace learnmgmt.Tests
             var shell = LogIn("ravi", "cedar-17");
             Tab(shell, "Profile");
             Click(Shown<Profile>().Descendants().OfType<Button>().Single(b => b.Text == "Logout"));
+            SwitchNetwork(true);
+            Shown<Login>();
 
             SwitchNetwork(false);
             Shown<NoConnection>();
@@ -63,6 +65,17 @@ namespace learnmgmt.Tests
             Shown<NoConnection>();
             SwitchNetwork(true);
             Shown<LandingPage>();
+        }
+
+        [Fact]
+        public void StartingOfflineShowsNoConnectionUntilOnline()
+        {
+            Network.Switch(false);
+            Launch();
+            Shown<NoConnection>();
+
+            SwitchNetwork(true);
+            Shown<Login>();
         }
 
         [Fact]
