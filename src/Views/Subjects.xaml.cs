@@ -78,6 +78,7 @@ namespace learnmgmt.Views
                 // The service wraps a JSON array in an XML element, so the root's inner text is
                 // the JSON list of subjects.
                 Subjectlst = JsonConvert.DeserializeObject<List<Subject>>(doc.DocumentElement.InnerText);
+                grdSubjects.Children.Clear();
 
                 if (Subjectlst.Count > 0)
                 {

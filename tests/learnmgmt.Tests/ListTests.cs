@@ -110,7 +110,7 @@ namespace learnmgmt.Tests
             Tab(shell, "Home");
             Shown<LandingPage>();
             Tab(shell, "Subject");
-            Shown<Subjects>();
+            Assert.Equal(3, Shown<Subjects>().FindByName<Grid>("grdSubjects").Children.Count);
             Tab(shell, "Pinned");
             Shown<PinnedPosts>();
         }
