@@ -26,6 +26,7 @@ namespace learnmgmt.Models
             }
             else
             {
+                flag = flag + 1;
                 return colors[Convert.ToInt32(flag % colors.Length)];
             }
         }

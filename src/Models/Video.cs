@@ -120,7 +120,7 @@ namespace learnmgmt.Models
                 var endIndex = uri.IndexOf("?");
                 VideoID = uri.Substring(0, endIndex == -1 ? uri.Length : endIndex);
             }
-            else if (YoutubeUrl.IndexOf('/') <= 6)
+            else if (YoutubeUrl.IndexOf('/') >= 0 && YoutubeUrl.IndexOf('/') <= 6)
             {
                 VideoID = YoutubeUrl.Split('/')[3];
             }

@@ -122,7 +122,10 @@ namespace learnmgmt.Views
                             Navigation.RemovePage(p);
                     }
                 }
-                catch (Exception) { }
+                catch (Exception ex)
+                {
+                    UserDialogs.Instance.Toast("Error while Processing the Request :" + ex.Message);
+                }
             }
 
         }
