@@ -7,7 +7,7 @@ namespace learnmgmt.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RaiseIssue : ContentPage {
         public RaiseIssue() {
-            // Builds the page from the XAML; outerstack stays null until this runs.
+            // Builds the page in code (RaiseIssue.Layout.cs); outerstack stays null until this runs.
             InitializeComponent();
         }
     }
