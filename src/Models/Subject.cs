@@ -1,5 +1,3 @@
-using System;
-
 namespace learnmgmt.Models
 {
     public class Subject
@@ -27,7 +25,7 @@ namespace learnmgmt.Models
             else
             {
                 flag = flag + 1;
-                return colors[Convert.ToInt32(flag % colors.Length)];
+                return colors[flag % colors.Length];
             }
         }
 

@@ -87,7 +87,7 @@ namespace learnmgmt.Views
                         int column = i % 2 == 0 ? 0 : 1;
                         // Integer division assigns two buttons per row, e.g. i = 5 gives column 1,
                         // row 2.
-                        double row = i / 2;
+                        int row = i / 2;
 
                         Button btn = new Button
                         {
@@ -107,7 +107,7 @@ namespace learnmgmt.Views
 
                         btn.Clicked += Button_Clicked;
 
-                        grdSubjects.Children.Add(btn, column, Convert.ToInt32(row));
+                        grdSubjects.Children.Add(btn, column, row);
                     }
                 }
             }

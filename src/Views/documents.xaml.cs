@@ -22,13 +22,12 @@ namespace learnmgmt.Views
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            base.OnAppearing();
             // Every appearance fetches page 1 again, with 10 items, and replaces the binding
             // context.
             var items = await GetItemsAsync(1, 10);
             // "Id" must already be in the application properties, or this line throws outside any
             // handler.
-            this.BindingContext = new DocumentViewModel(items, Application.Current.Properties["Id"].ToString()); ;
+            this.BindingContext = new DocumentViewModel(items, Application.Current.Properties["Id"].ToString());
         }
         private async Task<List<Document>> GetItemsAsync(int PageNo, int PageSize)
         {
