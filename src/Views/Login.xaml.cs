@@ -67,11 +67,11 @@ namespace learnmgmt.Views
                         XmlDocument document = new XmlDocument();
                         document.XmlResolver = null;
                         document.LoadXml(response);
-                        List<User> lstSites;
-                        lstSites = JsonConvert.DeserializeObject<List<User>>(document.DocumentElement.InnerText);
-                        if (lstSites.Count > 0)
+                        List<User> lstUsers;
+                        lstUsers = JsonConvert.DeserializeObject<List<User>>(document.DocumentElement.InnerText);
+                        if (lstUsers.Count > 0)
                         {
-                            Application.Current.Properties["Id"] = lstSites[0].id;
+                            Application.Current.Properties["Id"] = lstUsers[0].id;
                             CrossConnectivity.Current.ConnectivityChanged -= Connectivity_Changed;
                             Application.Current.MainPage = new AppShell("");
                         }
@@ -150,12 +150,12 @@ namespace learnmgmt.Views
                         XmlDocument document = new XmlDocument();
                         document.XmlResolver = null;
                         document.LoadXml(response);
-                        List<User> lstSites;
-                        lstSites = JsonConvert.DeserializeObject<List<User>>(document.DocumentElement.InnerText);
-                        if (lstSites.Count > 0)
+                        List<User> lstUsers;
+                        lstUsers = JsonConvert.DeserializeObject<List<User>>(document.DocumentElement.InnerText);
+                        if (lstUsers.Count > 0)
                         {
-                            Application.Current.Properties["Id"] = lstSites[0].id;
-                            Models.Settings.Id = lstSites[0].id.ToString();
+                            Application.Current.Properties["Id"] = lstUsers[0].id;
+                            Models.Settings.Id = lstUsers[0].id.ToString();
                             Models.Settings.UserName = txtUserName.Text;
                             Models.Settings.Password = txtPassword.Text;
                             await DependencyService.Get<ICloseApplication>().SaveToken(Models.Settings.Id);
